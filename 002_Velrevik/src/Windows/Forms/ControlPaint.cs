@@ -1,0 +1,35 @@
+using System.Drawing;
+
+namespace Velrevik.Windows.Forms
+{
+    internal static class ControlPaint
+	{
+        /// <summary>ContentAlignment.TopRight value. This is defined in the WinForms namespace as well, therefore a redefintion is needed.</summary>
+        private const ContentAlignment anyRight = ContentAlignment.TopRight;
+        /// <summary>ContentAlignment.TopCenter value. This is defined in the WinForms namespace as well, therefore a redefintion is needed.</summary>
+        private const ContentAlignment anyCenter = ContentAlignment.TopCenter;
+
+        internal static StringFormat StringFormatForAlignment(ContentAlignment align)
+        {
+            StringFormat format = new StringFormat();
+            format.Alignment = ControlPaint.TranslateAlignment(align);
+
+            return format;
+        }
+
+        internal static StringAlignment TranslateAlignment(ContentAlignment align)
+        {
+            if ((align & anyRight) != 0)
+            {
+                return StringAlignment.Far;
+            }
+
+            if ((align & anyCenter) != 0)
+            {
+                return StringAlignment.Center;
+            }
+
+            return StringAlignment.Near;
+        }
+	}
+}
