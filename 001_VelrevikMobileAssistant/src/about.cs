@@ -14,6 +14,8 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using Velrevik.Windows.Forms;
+using Form = System.Windows.Forms.Form;
+using Label = System.Windows.Forms.Label;
 
 namespace Velrevik.MobileAssistant {
 	public class About : System.Windows.Forms.Form {

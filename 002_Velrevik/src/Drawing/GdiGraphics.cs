@@ -13,13 +13,9 @@ namespace Velrevik.Drawing
     {
         /// <summary>The regular .NET graphics object</summary>
         private Graphics graphics;
-        /// <summary>The graphics context.</summary>
-        private IntPtr hDC;
-
         private GdiGraphics(Graphics graphics)
         {
             this.graphics = graphics;
-            hDC = graphics.GetHdc();
         }
 
         ~GdiGraphics()
@@ -42,8 +38,19 @@ namespace Velrevik.Drawing
         /// <value>The mode that determines how colors are blended.</value>
         public BackgroundMode BackgroundMode
         {
-            get { return (BackgroundMode)SafeNativeMethods.GetBkMode(hDC); }
-            set { SafeNativeMethods.SetBkMode(hDC, (int)value); }
+            get
+            {
+                IntPtr hDC = graphics.GetHdc();
+                BackgroundMode mode = (BackgroundMode)SafeNativeMethods.GetBkMode(hDC);
+                graphics.ReleaseHdc(hDC);
+                return mode;
+            }
+            set
+            {
+                IntPtr hDC = graphics.GetHdc();
+                SafeNativeMethods.SetBkMode(hDC, (int)value);
+                graphics.ReleaseHdc(hDC);
+            }
         }
 
         /// <summary>
@@ -85,11 +92,13 @@ namespace Velrevik.Drawing
         /// <param name="pen">A Pen object that determines the color, width, and line style of the rectangle.</param>
         public void DrawRoundedRectangle(GdiPen pen, Rectangle rectangle, Size size)
         {
+            IntPtr hDC = graphics.GetHdc();
             IntPtr penHandle = SafeNativeMethods.SelectObject(hDC, pen.Handle);
             int bkMode = SafeNativeMethods.SetBkMode(hDC, 1);
             SafeNativeMethods.RoundRect(hDC, rectangle.Left, rectangle.Top, rectangle.Right, rectangle.Bottom, size.Height, size.Width);
             SafeNativeMethods.SetBkMode(hDC, bkMode);
             SafeNativeMethods.SelectObject(hDC, penHandle);
+            graphics.ReleaseHdc(hDC);
         }
 
         /// <summary>
@@ -103,6 +112,7 @@ namespace Velrevik.Drawing
             using (GdiPen pen = new GdiPen(color))
             using (GdiSolidBrush brush = new GdiSolidBrush(color))
             {
+                IntPtr hDC = graphics.GetHdc();
                 IntPtr penHandle = SafeNativeMethods.SelectObject(hDC, pen.Handle);
                 IntPtr brushHandle = SafeNativeMethods.SelectObject(hDC, brush.Handle);
 
@@ -110,6 +120,7 @@ namespace Velrevik.Drawing
 
                 SafeNativeMethods.SelectObject(hDC, penHandle);
                 SafeNativeMethods.SelectObject(hDC, brushHandle);
+                graphics.ReleaseHdc(hDC);
             }
         }
 
@@ -121,11 +132,13 @@ namespace Velrevik.Drawing
         /// <param name="size">A <see cref="Size"/> object that represents the size of the ellipse corners of the rectangle.</param>
         public void FillRoundedRectangle(GdiPen pen, GdiBrush brush, Rectangle rectangle, Size size)
         {
+            IntPtr hDC = graphics.GetHdc();
             IntPtr penHandle = SafeNativeMethods.SelectObject(hDC, pen.Handle);
             IntPtr brushHandle = SafeNativeMethods.SelectObject(hDC, brush.Handle);
             SafeNativeMethods.RoundRect(hDC, rectangle.Left, rectangle.Top, rectangle.Right, rectangle.Bottom, size.Height, size.Width);
             SafeNativeMethods.SelectObject(hDC, brushHandle);
             SafeNativeMethods.SelectObject(hDC, penHandle);
+            graphics.ReleaseHdc(hDC);
         }
 
         /// <summary>
@@ -138,7 +151,9 @@ namespace Velrevik.Drawing
         public Point SetViewportOrigin(int x, int y)
         {
             NativeMethods.POINT prevOrigin;
+            IntPtr hDC = graphics.GetHdc();
             SafeNativeMethods.SetViewportOrgEx(hDC, x, y, out prevOrigin);
+            graphics.ReleaseHdc(hDC);
 
             return new Point(prevOrigin.x, prevOrigin.y);
         }
@@ -164,6 +179,7 @@ namespace Velrevik.Drawing
         /// <returns>A SizeF the specifies the required size to sufficiently enclose the specified text.</returns>
         public SizeF MeasureString(String text, Font font, int width, int height)
         {
+            IntPtr hDC = graphics.GetHdc();
             IntPtr prevFont = SafeNativeMethods.SelectObject(hDC, font.ToHfont());
 
             NativeMethods.RECT rect = new NativeMethods.RECT();
@@ -174,6 +190,7 @@ namespace Velrevik.Drawing
                 (uint)(NativeMethods.DrawTextFlags.Left | NativeMethods.DrawTextFlags.Top | NativeMethods.DrawTextFlags.WordBreak | NativeMethods.DrawTextFlags.CalcRect));
 
             SafeNativeMethods.SelectObject(hDC, prevFont);
+            graphics.ReleaseHdc(hDC);
 
             return new SizeF((float)width, (float)textHeight);
         }
@@ -190,15 +207,17 @@ namespace Velrevik.Drawing
         {
             NativeMethods.TRIVERTEX[] tvertex = new NativeMethods.TRIVERTEX[2]
             {
-                new NativeMethods.TRIVERTEX(0, 0, startColor),
-                new NativeMethods.TRIVERTEX(rectangle.Width, rectangle.Height, endColor)
+                new NativeMethods.TRIVERTEX(rectangle.Left, rectangle.Top, startColor),
+                new NativeMethods.TRIVERTEX(rectangle.Right, rectangle.Bottom, endColor)
             };
 
             NativeMethods.GRADIENT_RECT[] gRect = new NativeMethods.GRADIENT_RECT[1];
             gRect[0].UpperLeft = 0;
             gRect[0].LowerRight = 1;
 
+            IntPtr hDC = graphics.GetHdc();
             SafeNativeMethods.GradientFill(hDC, tvertex, tvertex.Length, gRect, gRect.Length, mode);
+            graphics.ReleaseHdc(hDC);
         }
 
         /// <summary>
@@ -212,7 +231,6 @@ namespace Velrevik.Drawing
 
         private void Dispose(bool disposing)
         {
-            graphics.ReleaseHdc(hDC);
         }
     }
 }
