@@ -242,7 +242,8 @@ namespace Velrevik.MobileAssistant.Combox
 		/// </summary>
 		protected override void Dispose( bool disposing )
 		{
-			statePhoneCallTalking.Dispose();
+			if (statePhoneCallTalking != null)
+				statePhoneCallTalking.Dispose();
 			timeOutCall.Enabled = false;
 			timeOutCall.Dispose();
 			if( disposing )
@@ -369,8 +370,8 @@ namespace Velrevik.MobileAssistant.Combox
 			try
 			{
 				string basepath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
-				if (Environment.OSVersion.Platform == PlatformID.Win32NT)
-					basepath = new Uri(basepath).LocalPath;
+				if (Environment.OSVersion.Platform != PlatformID.WinCE)
+					basepath = System.IO.Path.GetDirectoryName(new Uri(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
 
 				string settingspath = basepath + "\\settings.xml";
 				System.IO.FileInfo fi = new System.IO.FileInfo(settingspath);

@@ -1,7 +1,11 @@
 /*
  * Hands a control's window messages to a callback before the control's own window procedure; a
  * message the callback marks handled takes the callback's result and goes no further.
+ * WM_ACTIVATE carries in lParam, as on the device, the other window of this program that takes or
+ * gives up the activation, and zero when it is another program's: Mono's Windows Forms always
+ * sends zero there, so the hook notes the program's active form when the control is deactivated.
  */
+using System;
 using System.Windows.Forms;
 
 namespace Velrevik.Windows.Forms {
@@ -19,7 +23,9 @@ namespace Velrevik.Windows.Forms {
 		}
 
 		private class HookedWindow : NativeWindow {
+			private const int WM_ACTIVATE = 0x0006;
 			private WndProcCallback callback;
+			private IntPtr otherWindow = IntPtr.Zero;
 
 			public HookedWindow(Control ctl, WndProcCallback callback) {
 				this.callback = callback;
@@ -28,6 +34,13 @@ namespace Velrevik.Windows.Forms {
 			}
 
 			protected override void WndProc(ref System.Windows.Forms.Message m) {
+				if (m.Msg == WM_ACTIVATE && m.LParam == IntPtr.Zero) {
+					System.Windows.Forms.Form activeForm = System.Windows.Forms.Form.ActiveForm;
+					otherWindow = m.WParam == IntPtr.Zero && activeForm != null ? activeForm.Handle : otherWindow;
+					m.LParam = otherWindow;
+					if (m.WParam != IntPtr.Zero)
+						otherWindow = IntPtr.Zero;
+				}
 				Microsoft.WindowsCE.Forms.Message msg = Microsoft.WindowsCE.Forms.Message.Create(m.HWnd, m.Msg, m.WParam, m.LParam);
 				bool handled = false;
 				callback(ref msg, ref handled);
