@@ -305,3 +305,48 @@ public class MenuTests : ComboxTest
         }
     }
 }
+
+public class ExitTests : ComboxTest
+{
+    private bool closed;
+
+    private void StartWatched()
+    {
+        Start();
+        form.FormClosed += delegate { closed = true; };
+        Assert.True(Pump(() => Dialled == 1));
+    }
+
+    private static void PressCtrlQ()
+    {
+        Process.Start("xdotool", "keydown ctrl keydown q keyup q keyup ctrl").WaitForExit();
+    }
+
+    [Fact]
+    public void ExitEndsTheProgram()
+    {
+        StartWatched();
+        Menu("Exit").PerformClick();
+        Pump(200);
+        Assert.True(closed);
+        Assert.True(form.IsDisposed);
+    }
+
+    [Fact]
+    public void CtrlQEndsTheProgramFromTheKeypadAndFromAbout()
+    {
+        StartWatched();
+        PressCtrlQ();
+        Assert.True(Pump(() => form.IsDisposed), "keypad");
+
+        StartWatched();
+        About shown = null;
+        WhenShown(f => f is About, about =>
+        {
+            shown = (About)about;
+            PressCtrlQ();
+        });
+        Menu("About").PerformClick();
+        Assert.True(Pump(() => shown != null && shown.IsDisposed && form.IsDisposed), "about");
+    }
+}
