@@ -298,6 +298,16 @@ public class MenuTests : ComboxTest
             Menu("Help").PerformClick();
             Assert.True(Pump(() => File.Exists(topic) && File.ReadAllText(topic).Length > 0));
             Assert.Equal("Combox_Eng#Combox_Form\n", File.ReadAllText(topic));
+
+            File.Delete(topic);
+            using (Microsoft.Win32.RegistryKey machine = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"Software\Velrevik\Combox"))
+            {
+                machine.SetValue("HelpFile", "Combox_Deu");
+                Menu("Help").PerformClick();
+                machine.DeleteValue("HelpFile");
+            }
+            Assert.True(Pump(() => File.Exists(topic) && File.ReadAllText(topic).Length > 0));
+            Assert.Equal("Combox_Deu#Combox_Form\n", File.ReadAllText(topic));
         }
         finally
         {
