@@ -148,7 +148,10 @@ public class ColorTests
     public void FromHtmlOfAnUnknownNameThrowsWithTheResourceMessage()
     {
         ArgumentException e = Assert.Throws<ArgumentException>(() => ColorTranslator.FromHtml("NoSuchColor"));
-        Assert.False(string.IsNullOrEmpty(e.Message));
+        string message = new System.Resources.ResourceManager("Velrevik.Properties.Resources", typeof(ColorTranslator).Assembly)
+            .GetString("ColorTranslatorFromHtmlFailedException");
+        Assert.False(string.IsNullOrEmpty(message));
+        Assert.Equal(message, e.Message);
         Assert.Equal(e.Message, Assert.Throws<ArgumentException>(() => ColorTranslator.FromHtml(null)).Message);
         Assert.Throws<ArgumentNullException>(() => ColorTranslator.FromHls(null));
     }
