@@ -89,7 +89,7 @@ public class ConnectTests : ComboxTest
         bool firstUse = false;
         WhenShown(f => f is SettingsProForm, dialog =>
         {
-            CheckBox pro = (CheckBox)dialog.Controls.Find("checkBoxPro", true)[0];
+            CheckBox pro = ProBox(dialog);
             MenuItem ok = dialog.Menu.MenuItems[0];
             firstUse = pro.CheckState == CheckState.Unchecked && !pro.ThreeState && !ok.Enabled;
             pro.CheckState = CheckState.Checked;
@@ -122,24 +122,14 @@ public class ConnectTests : ComboxTest
         Stored.SetValue("Pro", false);
         StartAttached();
         Assert.Equal(1, Dialled);
-        Assert.Equal(localstringsLight1(), Labels());
+        Assert.Equal(Strings("stringsLight1"), Labels());
         Press('9');
-        Assert.NotEqual(localstringsLight1(), Labels());
-    }
-
-    private static string[] localstringsLight1()
-    {
-        return (string[])typeof(ComboxForm).GetField("stringsLight1", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+        Assert.NotEqual(Strings("stringsLight1"), Labels());
     }
 }
 
 public class KeypadTests : ComboxTest
 {
-    private static string[] Strings(string name)
-    {
-        return (string[])typeof(ComboxForm).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
-    }
-
     [Fact]
     public void KeysDoNothingBeforeALineIsAttached()
     {
@@ -226,7 +216,7 @@ public class MenuTests : ComboxTest
         bool startedChecked = false;
         WhenShown(f => f is SettingsProForm, dialog =>
         {
-            CheckBox pro = (CheckBox)dialog.Controls.Find("checkBoxPro", true)[0];
+            CheckBox pro = ProBox(dialog);
             startedChecked = pro.Checked;
             pro.CheckState = CheckState.Unchecked;
             dialog.Menu.MenuItems[0].PerformClick();
@@ -238,7 +228,7 @@ public class MenuTests : ComboxTest
 
         WhenShown(f => f is SettingsProForm, dialog =>
         {
-            ((CheckBox)dialog.Controls.Find("checkBoxPro", true)[0]).CheckState = CheckState.Checked;
+            (ProBox(dialog)).CheckState = CheckState.Checked;
             dialog.Menu.MenuItems[1].MenuItems[1].PerformClick();
         });
         Menu("Settings").PerformClick();

@@ -83,6 +83,17 @@ public abstract class ComboxTest : IDisposable
         return labels;
     }
 
+    /// <summary>The labels of one of the keypad's menus, as ComboxForm holds them.</summary>
+    protected static string[] Strings(string name)
+    {
+        return (string[])typeof(ComboxForm).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+    }
+
+    protected static CheckBox ProBox(Form dialog)
+    {
+        return (CheckBox)dialog.Controls.Find("checkBoxPro", true)[0];
+    }
+
     protected string Title
     {
         get { return form.Controls["labelTitel"].Text; }
