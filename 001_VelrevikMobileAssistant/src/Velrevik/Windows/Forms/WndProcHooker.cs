@@ -36,7 +36,8 @@ namespace Velrevik.Windows.Forms {
 			protected override void WndProc(ref System.Windows.Forms.Message m) {
 				if (m.Msg == WM_ACTIVATE && m.LParam == IntPtr.Zero) {
 					System.Windows.Forms.Form activeForm = System.Windows.Forms.Form.ActiveForm;
-					otherWindow = m.WParam == IntPtr.Zero && activeForm != null ? activeForm.Handle : otherWindow;
+					if (m.WParam == IntPtr.Zero && activeForm != null)
+						otherWindow = activeForm.Handle;
 					m.LParam = otherWindow;
 					if (m.WParam != IntPtr.Zero)
 						otherWindow = IntPtr.Zero;
