@@ -9,14 +9,6 @@ using Xunit;
 
 public class StartTests : ComboxTest
 {
-    private static Process Run(string args)
-    {
-        ProcessStartInfo info = new ProcessStartInfo("mono", "Combox.exe " + args);
-        info.UseShellExecute = false;
-        info.RedirectStandardError = true;
-        return Process.Start(info);
-    }
-
     [Fact]
     public void FirstStartWritesTheFastShortcutAndASecondStartEndsAtOnce()
     {
@@ -317,9 +309,42 @@ public class ExitTests : ComboxTest
         Assert.True(Pump(() => Dialled == 1));
     }
 
+    private static int Xdotool(string args)
+    {
+        Process xdotool = Process.Start(new ProcessStartInfo("xdotool", args) { UseShellExecute = false, RedirectStandardOutput = true });
+        xdotool.WaitForExit();
+        return xdotool.ExitCode;
+    }
+
     private static void PressCtrlQ()
     {
-        Process.Start("xdotool", "keydown ctrl keydown q keyup q keyup ctrl").WaitForExit();
+        Xdotool("keydown ctrl keydown q keyup q keyup ctrl");
+    }
+
+    /// <summary>Runs Combox.exe with the stored number and service; once it has dialled, acts, and
+    /// tells whether the process then ends.</summary>
+    private static bool EndsAfter(Action act)
+    {
+        Vmail.Flush();
+        Stored.Flush();
+        Process combox = Run("");
+        try
+        {
+            bool dialled = false;
+            combox.ErrorDataReceived += (sender, e) => dialled |= e.Data == "Talk " + Number;
+            combox.BeginErrorReadLine();
+            Assert.True(Pump(() => dialled, 20000), "dialled");
+            act();
+            return combox.WaitForExit(10000);
+        }
+        finally
+        {
+            if (!combox.HasExited)
+            {
+                combox.Kill();
+                combox.WaitForExit();
+            }
+        }
     }
 
     [Fact]
@@ -335,18 +360,17 @@ public class ExitTests : ComboxTest
     [Fact]
     public void CtrlQEndsTheProgramFromTheKeypadAndFromAbout()
     {
-        StartWatched();
-        PressCtrlQ();
-        Assert.True(Pump(() => form.IsDisposed), "keypad");
-
-        StartWatched();
-        About shown = null;
-        WhenShown(f => f is About, about =>
+        Assert.True(EndsAfter(PressCtrlQ), "keypad");
+        Assert.True(EndsAfter(() =>
         {
-            shown = (About)about;
+            // Menu, then About, where they lie on the 240x320 screen; About's version label is a
+            // window of that name while About shows.
+            Pump(500);
+            Xdotool("mousemove 58 10 click 1");
+            Pump(500);
+            Xdotool("mousemove 70 30 click 1");
+            Assert.True(Pump(() => Xdotool("search --onlyvisible --name \"^Version 1.0.0 Pocket PC$\"") == 0), "about shown");
             PressCtrlQ();
-        });
-        Menu("About").PerformClick();
-        Assert.True(Pump(() => shown != null && shown.IsDisposed && form.IsDisposed), "about");
+        }), "about");
     }
 }

@@ -52,6 +52,15 @@ public abstract class ComboxTest : IDisposable
         get { return err.ToString().Split(new string[] { "Talk " + Number }, StringSplitOptions.None).Length - 1; }
     }
 
+    /// <summary>Runs Combox.exe (Program.Main) as its own process.</summary>
+    protected static Process Run(string args)
+    {
+        ProcessStartInfo info = new ProcessStartInfo("mono", "Combox.exe " + args);
+        info.UseShellExecute = false;
+        info.RedirectStandardError = true;
+        return Process.Start(info);
+    }
+
     protected ComboxForm Start(params string[] args)
     {
         form = new ComboxForm(args);

@@ -78,7 +78,20 @@ namespace Velrevik.MobileAssistant.Combox
                     SHCreateShortcut(sbShortcut, sbTarget);
                 }
 
-                Application.Run(new ComboxForm(commandLineArg));
+                ComboxForm form = new ComboxForm(commandLineArg);
+                ApplicationContext context = new ApplicationContext(form);
+                // Under Mono, Application.Exit called in a dialog's modal loop (Ctrl+Q in About or
+                // Settings) disposes the form but ends only that loop; this loop ends once it runs
+                // again. Without the disposed form, the quit goes to a window that still exists.
+                Application.Idle += delegate
+                {
+                    if (form.IsDisposed)
+                    {
+                        context.MainForm = null;
+                        context.ExitThread();
+                    }
+                };
+                Application.Run(context);
             }
             else
             {
