@@ -63,10 +63,9 @@ public class ConnectTests : ComboxTest
     {
         Vmail.DeleteValue("PhoneNumber1", false);
         int boxes = 0;
-        WhenShown(IsMessageBox, box => { boxes++; Assert.Equal("Combox", box.Text); box.Close(); });
+        WhenEachShown(IsMessageBox, box => { boxes++; Assert.Equal("Combox", box.Text); box.Close(); });
         Start();
-        Assert.True(Pump(() => boxes == 1), "noservice shown");
-        WhenShown(IsMessageBox, box => { boxes++; box.Close(); });
+        Assert.True(Pump(() => boxes > 0), "noservice shown");
         Pump(1500);
         Assert.Equal(1, boxes);
         Assert.Equal(0, Dialled);
@@ -100,10 +99,11 @@ public class ConnectTests : ComboxTest
     {
         Environment.SetEnvironmentVariable("SIM_IMSI", "22801123456789");
         int dialogs = 0;
-        WhenShown(f => f is SettingsProForm, dialog => { dialogs++; dialog.Menu.MenuItems[1].MenuItems[1].PerformClick(); });
+        WhenEachShown(f => f is SettingsProForm, dialog => { dialogs++; dialog.Menu.MenuItems[1].MenuItems[1].PerformClick(); });
         Start();
-        Assert.True(Pump(() => dialogs == 1), "dialog shown");
+        Assert.True(Pump(() => dialogs > 0), "dialog shown");
         Pump(1000);
+        Assert.Equal(1, dialogs);
         Assert.Equal(0, Dialled);
         Assert.Equal(new byte[9], (byte[])Stored.GetValue("Imsi"));
     }

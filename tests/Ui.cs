@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
@@ -38,6 +39,9 @@ public abstract class ComboxTest : IDisposable
 
     public void Dispose()
     {
+        foreach (System.Windows.Forms.Timer timer in waiting)
+            timer.Dispose();
+        waiting.Clear();
         if (form != null && !form.IsDisposed)
         {
             form.Close();
@@ -151,17 +155,22 @@ public abstract class ComboxTest : IDisposable
         Pump(() => false, ms);
     }
 
+    /// <summary>The WhenShown timers still waiting; they end with the test.</summary>
+    private static readonly List<System.Windows.Forms.Timer> waiting = new List<System.Windows.Forms.Timer>();
+
     /// <summary>Acts once on the first visible open form that matches, even inside a modal loop.</summary>
     public static void WhenShown(Func<Form, bool> match, Action<Form> act)
     {
         System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
         timer.Interval = 50;
+        waiting.Add(timer);
         timer.Tick += delegate
         {
             foreach (Form f in Application.OpenForms)
             {
                 if (f.Visible && match(f))
                 {
+                    waiting.Remove(timer);
                     timer.Stop();
                     timer.Dispose();
                     act(f);
@@ -170,6 +179,17 @@ public abstract class ComboxTest : IDisposable
             }
         };
         timer.Start();
+    }
+
+    /// <summary>Acts on each visible open form that matches, once each, until the test ends: one
+    /// shown again is answered too, rather than left waiting.</summary>
+    public static void WhenEachShown(Func<Form, bool> match, Action<Form> act)
+    {
+        WhenShown(match, f =>
+        {
+            WhenEachShown(other => other != f && match(other), act);
+            act(f);
+        });
     }
 
     public static bool IsMessageBox(Form f)
