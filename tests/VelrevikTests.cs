@@ -74,6 +74,12 @@ public class ComboxButtonTests
         Assert.InRange(bottom.B, plain.BackColorBottom.B - 20, plain.BackColorBottom.B + 20);
         // at a fifth of the height the blend's factor is 0.3 against the flat gradient's 0.2
         Assert.True(raised.GetPixel(20, 8).R < flat.GetPixel(20, 8).R - 10);
+
+        // painted once, then made taller: the gradient spans the new height
+        PaintedButton taller = new PaintedButton(DrawingStyle.VerticalGradientFlat);
+        taller.Paint();
+        taller.Height = 80;
+        Assert.InRange(taller.Paint().GetPixel(20, 40).R, plain.BackColorTop.R / 2 - 20, plain.BackColorTop.R / 2 + 20);
     }
 
     [Fact]
@@ -134,6 +140,7 @@ public class ColorTests
         Assert.Equal(c.ToArgb(), ColorTranslator.FromHtml("#804020").ToArgb());
         Assert.Equal(Color.FromArgb(0xAA, 0xBB, 0xCC).ToArgb(), ColorTranslator.FromHtml("#ABC").ToArgb());
         Assert.Equal(Color.Red.ToArgb(), ColorTranslator.FromHtml("Red").ToArgb());
+        Assert.Equal(Color.LightBlue.ToArgb(), ColorTranslator.FromHtml("lightblue").ToArgb());
 
         foreach (Color color in new Color[] { Color.FromArgb(57, 23, 252), Color.FromArgb(189, 215, 252), Color.Gray, Color.Black, Color.White })
         {
@@ -165,6 +172,78 @@ public class ColorTests
         Assert.InRange(ColorTranslator.ToHls(lighter).L, l + (240 - l) * 4 / 10 - 1, l + (240 - l) * 4 / 10 + 1);
         Assert.InRange(ColorTranslator.ToHls(lighter).H - ColorTranslator.ToHls(blue).H, -2, 2);
         Assert.Equal(Color.White.ToArgb(), ColorCalculator.AdjustLuminance(blue, 1000, ColorCalculator.Mode.Relative).ToArgb());
+    }
+}
+
+public class PanelAndLabelTests
+{
+    /// <summary>A label painted into a white bitmap as its OnPaint paints it.</summary>
+    private class PaintedLabel : Velrevik.Windows.Forms.Label
+    {
+        public Bitmap Paint(ContentAlignment align)
+        {
+            TextAlign = align;
+            Bitmap bitmap = new Bitmap(Width, Height);
+            using (Graphics g = Graphics.FromImage(bitmap))
+            {
+                g.Clear(Color.White);
+                OnPaint(new PaintEventArgs(g, ClientRectangle));
+            }
+            return bitmap;
+        }
+    }
+
+    /// <summary>The left and right ends of the black text in the bitmap.</summary>
+    private static int[] TextSpan(Bitmap b)
+    {
+        int left = b.Width, right = -1;
+        for (int x = 0; x < b.Width; x++)
+            for (int y = 0; y < b.Height; y++)
+                if (b.GetPixel(x, y).R < 128)
+                {
+                    left = Math.Min(left, x);
+                    right = x;
+                }
+        return new int[] { left, right };
+    }
+
+    [Fact]
+    public void LabelAlignsItsTextLeftCenterOrRightOnEveryLine()
+    {
+        PaintedLabel label = new PaintedLabel { Size = new Size(150, 40), Text = "Combox", ForeColor = Color.Black };
+        int[] left = TextSpan(label.Paint(ContentAlignment.MiddleLeft));
+        int[] center = TextSpan(label.Paint(ContentAlignment.BottomCenter));
+        int[] right = TextSpan(label.Paint(ContentAlignment.MiddleRight));
+        Assert.InRange(left[0], 0, 5);
+        Assert.InRange(right[1], 140, 149);
+        Assert.InRange(center[0] + center[1] - 150, -6, 6);
+    }
+
+    [Fact]
+    public void ImagePanelStretchesCentersOrZoomsItsImage()
+    {
+        Bitmap red = new Bitmap(20, 10);
+        using (Graphics g = Graphics.FromImage(red))
+            g.Clear(Color.Red);
+        ImagePanel panel = new ImagePanel { Size = new Size(100, 100), BackColor = Color.White, BackgroundImage = red };
+        Func<ImageSizeMode, Bitmap> paint = mode =>
+        {
+            panel.ImageSizeMode = mode;
+            Bitmap bitmap = new Bitmap(100, 100);
+            using (Graphics g = Graphics.FromImage(bitmap))
+                ((IPaintControl)panel).InvokePaintBackground(new PaintEventArgs(g, panel.ClientRectangle));
+            return bitmap;
+        };
+
+        Assert.Equal(Color.Red.ToArgb(), paint(ImageSizeMode.StretchImage).GetPixel(5, 5).ToArgb());
+        Bitmap centered = paint(ImageSizeMode.CenterImage);
+        Assert.Equal(Color.Red.ToArgb(), centered.GetPixel(50, 50).ToArgb());
+        Assert.Equal(Color.White.ToArgb(), centered.GetPixel(35, 50).ToArgb());
+        Assert.Equal(Color.White.ToArgb(), centered.GetPixel(50, 40).ToArgb());
+        Bitmap zoomed = paint(ImageSizeMode.Zoom);
+        Assert.Equal(Color.Red.ToArgb(), zoomed.GetPixel(2, 50).ToArgb());
+        Assert.Equal(Color.White.ToArgb(), zoomed.GetPixel(50, 20).ToArgb());
+        Assert.Equal(Color.Red.ToArgb(), zoomed.GetPixel(50, 30).ToArgb());
     }
 }
 

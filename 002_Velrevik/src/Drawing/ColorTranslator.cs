@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Globalization;
+using System.Reflection;
 using Velrevik.Properties;
 namespace Velrevik.Drawing
 {
@@ -104,7 +105,7 @@ namespace Velrevik.Drawing
             {
                 try
                 {
-                    c = (Color)typeof(Color).GetProperty(htmlColor).GetValue(null, null);
+                    c = (Color)typeof(Color).GetProperty(htmlColor, BindingFlags.Public | BindingFlags.Static | BindingFlags.IgnoreCase).GetValue(null, null);
                 }
                 catch
                 {

@@ -13,6 +13,8 @@ namespace Velrevik.Drawing
     {
         /// <summary>The regular .NET graphics object</summary>
         private Graphics graphics;
+        /// <summary>The graphics object created from an image, disposed with this object</summary>
+        private Graphics imageGraphics;
         private GdiGraphics(Graphics graphics)
         {
             this.graphics = graphics;
@@ -81,7 +83,9 @@ namespace Velrevik.Drawing
                 throw new ArgumentNullException("image");
             }
 
-            return new GdiGraphics(Graphics.FromImage(image));
+            GdiGraphics gdiGraphics = new GdiGraphics(Graphics.FromImage(image));
+            gdiGraphics.imageGraphics = gdiGraphics.graphics;
+            return gdiGraphics;
         }
 
         /// <summary>
@@ -95,7 +99,7 @@ namespace Velrevik.Drawing
             IntPtr hDC = graphics.GetHdc();
             IntPtr penHandle = SafeNativeMethods.SelectObject(hDC, pen.Handle);
             int bkMode = SafeNativeMethods.SetBkMode(hDC, 1);
-            SafeNativeMethods.RoundRect(hDC, rectangle.Left, rectangle.Top, rectangle.Right, rectangle.Bottom, size.Height, size.Width);
+            SafeNativeMethods.RoundRect(hDC, rectangle.Left, rectangle.Top, rectangle.Right, rectangle.Bottom, size.Width, size.Height);
             SafeNativeMethods.SetBkMode(hDC, bkMode);
             SafeNativeMethods.SelectObject(hDC, penHandle);
             graphics.ReleaseHdc(hDC);
@@ -116,7 +120,7 @@ namespace Velrevik.Drawing
                 IntPtr penHandle = SafeNativeMethods.SelectObject(hDC, pen.Handle);
                 IntPtr brushHandle = SafeNativeMethods.SelectObject(hDC, brush.Handle);
 
-                SafeNativeMethods.RoundRect(hDC, rectangle.Left, rectangle.Top, rectangle.Right, rectangle.Bottom, size.Height, size.Width);
+                SafeNativeMethods.RoundRect(hDC, rectangle.Left, rectangle.Top, rectangle.Right, rectangle.Bottom, size.Width, size.Height);
 
                 SafeNativeMethods.SelectObject(hDC, penHandle);
                 SafeNativeMethods.SelectObject(hDC, brushHandle);
@@ -135,7 +139,7 @@ namespace Velrevik.Drawing
             IntPtr hDC = graphics.GetHdc();
             IntPtr penHandle = SafeNativeMethods.SelectObject(hDC, pen.Handle);
             IntPtr brushHandle = SafeNativeMethods.SelectObject(hDC, brush.Handle);
-            SafeNativeMethods.RoundRect(hDC, rectangle.Left, rectangle.Top, rectangle.Right, rectangle.Bottom, size.Height, size.Width);
+            SafeNativeMethods.RoundRect(hDC, rectangle.Left, rectangle.Top, rectangle.Right, rectangle.Bottom, size.Width, size.Height);
             SafeNativeMethods.SelectObject(hDC, brushHandle);
             SafeNativeMethods.SelectObject(hDC, penHandle);
             graphics.ReleaseHdc(hDC);
@@ -180,7 +184,8 @@ namespace Velrevik.Drawing
         public SizeF MeasureString(String text, Font font, int width, int height)
         {
             IntPtr hDC = graphics.GetHdc();
-            IntPtr prevFont = SafeNativeMethods.SelectObject(hDC, font.ToHfont());
+            IntPtr hFont = font.ToHfont();
+            IntPtr prevFont = SafeNativeMethods.SelectObject(hDC, hFont);
 
             NativeMethods.RECT rect = new NativeMethods.RECT();
             rect.right = width;
@@ -190,6 +195,7 @@ namespace Velrevik.Drawing
                 (uint)(NativeMethods.DrawTextFlags.Left | NativeMethods.DrawTextFlags.Top | NativeMethods.DrawTextFlags.WordBreak | NativeMethods.DrawTextFlags.CalcRect));
 
             SafeNativeMethods.SelectObject(hDC, prevFont);
+            SafeNativeMethods.DeleteObject(hFont);
             graphics.ReleaseHdc(hDC);
 
             return new SizeF((float)width, (float)textHeight);
@@ -231,6 +237,10 @@ namespace Velrevik.Drawing
 
         private void Dispose(bool disposing)
         {
+            if (disposing && imageGraphics != null)
+            {
+                imageGraphics.Dispose();
+            }
         }
     }
 }

@@ -463,6 +463,7 @@ namespace Velrevik.MobileAssistant.Controls
         protected override void OnResize(EventArgs e)
         {
             ResetDoubleBufferBitmap();
+            DisposeGradientBrushes();
             base.OnResize(e);
         }
 

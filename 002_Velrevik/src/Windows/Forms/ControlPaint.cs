@@ -4,10 +4,10 @@ namespace Velrevik.Windows.Forms
 {
     internal static class ControlPaint
 	{
-        /// <summary>ContentAlignment.TopRight value. This is defined in the WinForms namespace as well, therefore a redefintion is needed.</summary>
-        private const ContentAlignment anyRight = ContentAlignment.TopRight;
-        /// <summary>ContentAlignment.TopCenter value. This is defined in the WinForms namespace as well, therefore a redefintion is needed.</summary>
-        private const ContentAlignment anyCenter = ContentAlignment.TopCenter;
+        /// <summary>ContentAlignment values aligned right. This is defined in the WinForms namespace as well, therefore a redefintion is needed.</summary>
+        private const ContentAlignment anyRight = ContentAlignment.TopRight | ContentAlignment.MiddleRight | ContentAlignment.BottomRight;
+        /// <summary>ContentAlignment values aligned center. This is defined in the WinForms namespace as well, therefore a redefintion is needed.</summary>
+        private const ContentAlignment anyCenter = ContentAlignment.TopCenter | ContentAlignment.MiddleCenter | ContentAlignment.BottomCenter;
 
         internal static StringFormat StringFormatForAlignment(ContentAlignment align)
         {

@@ -91,9 +91,18 @@ namespace Velrevik.Windows.Forms
             if (backgroundImage != null)
             {
                 Rectangle srcRect = new Rectangle(0, 0, backgroundImage.Width, backgroundImage.Height);
+                Rectangle destRect = ClientRectangle;
+                if (imageSizeMode != ImageSizeMode.StretchImage)
+                {
+                    // the image covers only a part of the panel: the rest shows the back color
+                    base.OnPaintBackground(e);
+                    float scale = imageSizeMode == ImageSizeMode.Zoom ? Math.Min((float)destRect.Width / srcRect.Width, (float)destRect.Height / srcRect.Height) : 1f;
+                    Size size = new Size((int)(srcRect.Width * scale), (int)(srcRect.Height * scale));
+                    destRect = new Rectangle((destRect.Width - size.Width) / 2, (destRect.Height - size.Height) / 2, size.Width, size.Height);
+                }
                 e.Graphics.DrawImage(
                     backgroundImage,
-					ClientRectangle,
+					destRect,
                     srcRect,
                     GraphicsUnit.Pixel);
             }
