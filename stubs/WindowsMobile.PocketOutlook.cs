@@ -2,18 +2,24 @@
  * Stand-in for the device's Pocket Outlook contacts (Microsoft.WindowsMobile.PocketOutlook), kept
  * in memory for the life of the process.
  */
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 
 namespace Microsoft.WindowsMobile.PocketOutlook
 {
-    public class OutlookSession
+    public class OutlookSession : IDisposable
     {
         private static readonly ContactFolder contacts = new ContactFolder();
 
         public ContactFolder Contacts
         {
             get { return contacts; }
+        }
+
+        /// <summary>Ends the session; the contacts stay for the life of the process.</summary>
+        public void Dispose()
+        {
         }
     }
 

@@ -22,6 +22,7 @@ namespace Velrevik.MobileAssistant
         private const uint LINEDIGITMODE_DTMF = 0x00000002;
         private const uint LINECALLSELECT_LINE = 0x00000001;
 
+        private IntPtr hLineApp = IntPtr.Zero;
         private IntPtr hLine = IntPtr.Zero;
         private IntPtr hCall = IntPtr.Zero;
 
@@ -39,6 +40,8 @@ namespace Velrevik.MobileAssistant
         static extern uint lineDrop(IntPtr hCall, string UserInfo, uint dwSize);
         [DllImport(TapiDll)]
         static extern uint lineClose(IntPtr hLine);
+        [DllImport(TapiDll)]
+        static extern uint lineShutdown(IntPtr hLineApp);
         [DllImport(TapiDll)]
         static extern int lineGetCallStatus(IntPtr hCall, ref LineCallStatus CallStatus);
         [DllImport(TapiDll)]
@@ -133,7 +136,6 @@ namespace Velrevik.MobileAssistant
             if (System.Environment.OSVersion.Platform != PlatformID.WinCE)
                 return 0;
 
-            IntPtr hLineApp;
             LineInitializeExParams lineExInitParams = new LineInitializeExParams();
             lineExInitParams.dwTotalSize = (uint)Marshal.SizeOf(lineExInitParams);
             lineExInitParams.dwOptions = LINEINITIALIZEEXOPTION_USEEVENT;
@@ -188,6 +190,8 @@ namespace Velrevik.MobileAssistant
             hCall = IntPtr.Zero;
             ret = lineClose(hLine);
             hLine = IntPtr.Zero;
+            lineShutdown(hLineApp);
+            hLineApp = IntPtr.Zero;
 
             return ret;
         }

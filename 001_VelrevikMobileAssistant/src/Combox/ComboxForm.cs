@@ -435,6 +435,7 @@ namespace Velrevik.MobileAssistant.Combox
 				contact.FileAs = comboxTitle;
                 contact.MobileTelephoneNumber = Settings.ComboxPhoneNumber1;
 				contact.Update();
+				outlook.Dispose();
 			}
 			return true;
 		}
@@ -621,7 +622,10 @@ namespace Velrevik.MobileAssistant.Combox
 						Rectangle imageSize = new Rectangle(size.Width-2-imageWidth, imageHeight, imageWidth, height);
 						g.DrawImage(scmLogo, imageSize, 0, 0, scmLogo.Width, scmLogo.Height, GraphicsUnit.Pixel, imageAttributes);
 					}
+					Image previous = BackgroundImage;
 					BackgroundImage = b;
+					if (previous != null)
+						previous.Dispose();
 				}
 			}
 		}
