@@ -13,8 +13,8 @@ namespace Velrevik.Drawing
     {
         /// <summary>The regular .NET graphics object</summary>
         private Graphics graphics;
-        /// <summary>The graphics object created from an image, disposed with this object</summary>
-        private Graphics imageGraphics;
+        /// <summary>Whether the graphics object was created from an image here, and is disposed with this object</summary>
+        private bool ownsGraphics;
         private GdiGraphics(Graphics graphics)
         {
             this.graphics = graphics;
@@ -84,7 +84,7 @@ namespace Velrevik.Drawing
             }
 
             GdiGraphics gdiGraphics = new GdiGraphics(Graphics.FromImage(image));
-            gdiGraphics.imageGraphics = gdiGraphics.graphics;
+            gdiGraphics.ownsGraphics = true;
             return gdiGraphics;
         }
 
@@ -237,9 +237,9 @@ namespace Velrevik.Drawing
 
         private void Dispose(bool disposing)
         {
-            if (disposing && imageGraphics != null)
+            if (disposing && ownsGraphics)
             {
-                imageGraphics.Dispose();
+                graphics.Dispose();
             }
         }
     }
