@@ -92,10 +92,9 @@ namespace Velrevik.MobileAssistant {
 		}
 
 		private void About_Resize(object sender, EventArgs e) {
-			SizeF size = CurrentAutoScaleDimensions;
 			// The ratios map 96 DPI layout numbers to the current DPI; at 192 DPI both are 2, so
 			// the bottom strip grows from 45 to 90 pixels.
-			float heightRatio = size.Height / 96.0f;
+			float heightRatio = CurrentAutoScaleDimensions.Height / 96.0f;
 			float widthRatio = CurrentAutoScaleDimensions.Width / 96.0f;
 
 			// relayout labels

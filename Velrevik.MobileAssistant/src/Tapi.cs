@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 namespace Velrevik.MobileAssistant
 {
     /// <summary>
-    ///  Proviedes access to TAPI-Line
+    ///  Provides access to TAPI-Line
     /// </summary>
     public class Tapi
     {
@@ -27,7 +27,7 @@ namespace Velrevik.MobileAssistant
         private IntPtr hCall = IntPtr.Zero;
 
         [DllImport(TapiDll)]
-        static extern uint lineInitializeEx(out IntPtr hLineApp, IntPtr hAppHandle, IntPtr lCalllBack, string FriendlyAppName, out uint NumDevices, ref uint APIVersion, ref LineInitializeExParams lineExInitParams);
+        static extern uint lineInitializeEx(out IntPtr hLineApp, IntPtr hAppHandle, IntPtr lpCallBack, string FriendlyAppName, out uint NumDevices, ref uint APIVersion, ref LineInitializeExParams lineExInitParams);
         [DllImport(TapiDll)]
         static extern uint lineOpen(IntPtr hLineApp, uint dwDeviceID, out IntPtr hLine, uint dwAPIVersion, uint dwExtVersion, IntPtr dwCallbackInstance, uint dwPrivileges, uint dwMediaModes, IntPtr lpCallParams);
         [DllImport(TapiDll)]
@@ -79,7 +79,7 @@ namespace Velrevik.MobileAssistant
             UNKNOWN = 0x00008000
         }
 
-        // Structures redifined for .NET interoperability
+        // Structures redefined for .NET interoperability
         struct LineCallStatus
         {
             public uint dwTotalSize;
@@ -143,7 +143,7 @@ namespace Velrevik.MobileAssistant
             uint NumDevs;
             uint APIVersion = TAPI_API_LOW_VERSION;
 
-            // Calling lineInitialize in overlapped mode only; you can use Events (make it a WaitHandle), which would be the most efficent
+            // Calling lineInitialize in overlapped mode only; you can use Events (make it a WaitHandle), which would be the most efficient
             // If you were to use callbacks, then use LINEINITIALIZEEXOPTION_USECALLBACK which is preferable in this context
             uint ClientReturn = lineInitializeEx(out hLineApp, IntPtr.Zero, IntPtr.Zero, null, out NumDevs, ref APIVersion, ref lineExInitParams);
 
@@ -175,9 +175,7 @@ namespace Velrevik.MobileAssistant
             if (System.Environment.OSVersion.Platform != PlatformID.WinCE)
                 return 0;
 
-            int ret = lineGenerateDigits(hCall, LINEDIGITMODE_DTMF, digit, 0);
-
-            return ret;
+            return lineGenerateDigits(hCall, LINEDIGITMODE_DTMF, digit, 0);
         }
 
         public uint Close()

@@ -90,7 +90,7 @@ namespace Velrevik.MobileAssistant.Combox
 		const int WM_SIZE = 0x0005;
 		const int WM_ACTIVATE = 0x0006;
 		private	const int WM_APP = 0x8000;
-		private const int WM_GOBACKROUND = WM_APP + 100;
+		private const int WM_GOBACKGROUND = WM_APP + 100;
 		private const int WM_MAKECONNECTION = WM_APP + 101;
 		
 		private const string keyCombox = @"Software\Velrevik\Combox";
@@ -193,8 +193,8 @@ namespace Velrevik.MobileAssistant.Combox
 		private bool active = false;
 		public bool Active { get { return active; } }
 
-		private delegate void CallActiviateDelegate();
-		private CallActiviateDelegate callActiviate = null;
+		private delegate void CallActivateDelegate();
+		private CallActivateDelegate callActivate = null;
 
 		private ComboxButton[] buttons;
 		private System.Drawing.Bitmap scmLogo;
@@ -257,7 +257,7 @@ namespace Velrevik.MobileAssistant.Combox
 		}
 
 		/// <summary>
-		/// Handels incoming windows messages
+		/// Handles incoming windows messages
 		/// </summary>
 		/// <param name="m"></param>
 		/// <param name="handled"></param>
@@ -273,7 +273,7 @@ namespace Velrevik.MobileAssistant.Combox
 						m.Result = IntPtr.Zero;
 						break;
 					}
-				case WM_GOBACKROUND:
+				case WM_GOBACKGROUND:
 					GoToBackground();
 					fastStart = false;
 					break;
@@ -298,7 +298,7 @@ namespace Velrevik.MobileAssistant.Combox
 					break;
 				case WM_SIZE:
 					if (m.WParam.ToInt32() == (int)SIZE.MINIMIZED)
-						DeintTapi();
+						DeinitTapi();
 					break;
 			}
 		}
@@ -359,7 +359,7 @@ namespace Velrevik.MobileAssistant.Combox
 				statePhoneCallTalking = new SystemState(SystemProperty.PhoneCallTalking);
 				statePhoneCallTalking.Changed += new ChangeEventHandler(statePhoneCallTalking_Changed);
 
-				timeOutCall.Interval = 10000; // 10 sekunden
+				timeOutCall.Interval = 10000; // 10 seconds
 				timeOutCall.Tick += new EventHandler(timeOutCall_Tick);
 				timeOutCall.Enabled = false;
 			}
@@ -405,16 +405,15 @@ namespace Velrevik.MobileAssistant.Combox
 				equals = (imsi[i] == imsi2[i]);
 			if (!equals)
 			{
-				CallActiviateDelegate activate = null;
 				using (SettingsProForm dlg = new SettingsProForm(true))
 				{
-					callActiviate = activate = delegate()
+					callActivate = delegate()
 						{
 							SetWindowPos(dlg.Handle, Handle, 0, 0, 0, 0, SWP.NOSIZE|SWP.NOMOVE|SWP.SHOWWINDOW|SWP.NOCOPYBITS);
 						};
 					dlg.Owner = this;
 					DialogResult result = dlg.ShowDialog();
-					callActiviate = null;
+					callActivate = null;
 					if (result != DialogResult.OK)
 						return false;
 				}
@@ -504,7 +503,7 @@ namespace Velrevik.MobileAssistant.Combox
 			}
 		}
 
-		private void DeintTapi()
+		private void DeinitTapi()
 		{
 			timeOutCall.Enabled = false;
 			if (tapi != null)
@@ -516,7 +515,7 @@ namespace Velrevik.MobileAssistant.Combox
 
 		protected override void OnClosed(System.EventArgs e)
 		{
-			DeintTapi();
+			DeinitTapi();
 			base.OnClosed(e);
 		}
 
@@ -640,16 +639,15 @@ namespace Velrevik.MobileAssistant.Combox
 
 		private void menuItemSettings_Click(object sender, System.EventArgs e)
 		{
-			CallActiviateDelegate activate = null;
 			using (SettingsProForm dlg = new SettingsProForm(false))
 			{
-				callActiviate = activate = delegate()
+				callActivate = delegate()
 					{
 						SetWindowPos(dlg.Handle, Handle, 0, 0, 0, 0, SWP.NOSIZE|SWP.NOMOVE|SWP.SHOWWINDOW|SWP.NOCOPYBITS);
 					};
 				dlg.Owner = this;
 				dlg.ShowDialog();
-				callActiviate = null;
+				callActivate = null;
 				bPro = Settings.ComboxPro;
 			}
 			InitButtons();
@@ -672,16 +670,15 @@ namespace Velrevik.MobileAssistant.Combox
 
 		private void menuItemAbout_Click(object sender, System.EventArgs e)
 		{
-			CallActiviateDelegate activate = null;
 			using (About dlg = new About(this))
 			{
-				callActiviate = activate = delegate()
+				callActivate = delegate()
 					{
 						SetWindowPos(dlg.Handle, Handle, 0, 0, 0, 0, SWP.NOSIZE|SWP.NOMOVE|SWP.SHOWWINDOW|SWP.NOCOPYBITS);
 					};
 				
 				dlg.ShowDialog();
-				callActiviate = null;
+				callActivate = null;
 			}
 		}
 
@@ -698,7 +695,7 @@ namespace Velrevik.MobileAssistant.Combox
 
 		private void GoToBackground()
 		{
-			DeintTapi();
+			DeinitTapi();
 			if (Active)
 				SHNavigateBack();
 			SetWindowPos(Handle, HWND_BOTTOM, 0, 0, 0, 0, SWP.NOSIZE|SWP.NOMOVE|SWP.NOACTIVATE|SWP.NOCOPYBITS);
@@ -708,14 +705,14 @@ namespace Velrevik.MobileAssistant.Combox
 		{
 			SetWindowPos(Handle, HWND_TOP, 0, 0, 0, 0, SWP.NOSIZE|SWP.NOMOVE|SWP.SHOWWINDOW);
 			SetForegroundWindow((IntPtr)(Handle.ToInt32() | 1));
-			if (callActiviate != null)
-				callActiviate();
+			if (callActivate != null)
+				callActivate();
 		}
 
 
 		private void menuItemVerlassen_Click(object sender, System.EventArgs e)
 		{
-			DeintTapi();
+			DeinitTapi();
 			Exit();
 		}
 
@@ -732,7 +729,7 @@ namespace Velrevik.MobileAssistant.Combox
 					{
 						if (fastStart)
 						{
-							Microsoft.WindowsCE.Forms.Message msg = Microsoft.WindowsCE.Forms.Message.Create(this.Handle, WM_GOBACKROUND, IntPtr.Zero, IntPtr.Zero);
+							Microsoft.WindowsCE.Forms.Message msg = Microsoft.WindowsCE.Forms.Message.Create(this.Handle, WM_GOBACKGROUND, IntPtr.Zero, IntPtr.Zero);
 							MessageWindow.PostMessage(ref msg);
 						}
 						else

@@ -100,7 +100,7 @@ namespace Velrevik.MobileAssistant.Combox
                 IntPtr hWnd = FindWindow("#NETCF_AGL_PARK_" + exeName, String.Empty);
                 if (hWnd != IntPtr.Zero)
                 {
-                    Microsoft.WindowsCE.Forms.Message msg = Microsoft.WindowsCE.Forms.Message.Create(hWnd, (int)WM_CLOSE, (IntPtr)0, (IntPtr)0);
+                    Microsoft.WindowsCE.Forms.Message msg = Microsoft.WindowsCE.Forms.Message.Create(hWnd, (int)WM_CLOSE, IntPtr.Zero, IntPtr.Zero);
                     MessageWindow.SendMessage(ref msg);
                 }
             }
