@@ -60,9 +60,7 @@ namespace Velrevik.Drawing
         /// </example>
         public static string ToHtml(Color c)
         {
-            CultureInfo invariantCulture = CultureInfo.InvariantCulture;
-
-            return String.Format(invariantCulture, "#{0:X6}", (c.R << htmlRedShift) + (c.G << htmlGreenShift) + c.B);
+            return String.Format(CultureInfo.InvariantCulture, "#{0:X6}", (c.R << htmlRedShift) + (c.G << htmlGreenShift) + c.B);
         }
 
         /// <summary>
@@ -139,7 +137,7 @@ namespace Velrevik.Drawing
                 }
                 else
                 {
-                    int sat, mid1, mid2;
+                    int mid1, mid2;
 
                     int l = color.L;
                     int s = color.S;
@@ -206,7 +204,7 @@ namespace Velrevik.Drawing
 
                 if (r == max)
                 {
-                    h = (short)(bDelta - gDelta);
+                    h = bDelta - gDelta;
                 }
                 else if (g == max)
                 {

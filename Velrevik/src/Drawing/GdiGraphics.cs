@@ -98,7 +98,7 @@ namespace Velrevik.Drawing
         {
             IntPtr hDC = graphics.GetHdc();
             IntPtr penHandle = SafeNativeMethods.SelectObject(hDC, pen.Handle);
-            int bkMode = SafeNativeMethods.SetBkMode(hDC, 1);
+            int bkMode = SafeNativeMethods.SetBkMode(hDC, (int)BackgroundMode.Transparent);
             SafeNativeMethods.RoundRect(hDC, rectangle.Left, rectangle.Top, rectangle.Right, rectangle.Bottom, size.Width, size.Height);
             SafeNativeMethods.SetBkMode(hDC, bkMode);
             SafeNativeMethods.SelectObject(hDC, penHandle);
@@ -198,7 +198,7 @@ namespace Velrevik.Drawing
             SafeNativeMethods.DeleteObject(hFont);
             graphics.ReleaseHdc(hDC);
 
-            return new SizeF((float)width, (float)textHeight);
+            return new SizeF(width, textHeight);
         }
 
         /// <summary>

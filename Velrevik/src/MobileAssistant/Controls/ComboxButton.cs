@@ -58,7 +58,7 @@ namespace Velrevik.MobileAssistant.Controls
         private bool mouseDown;
 
         /// <summary>A brush used to draw the button with a "normal" gradient</summary>
-        private GdiLinearGradientBrush buttonUpGradintBrush;
+        private GdiLinearGradientBrush buttonUpGradientBrush;
         /// <summary>A brush used to draw the button with a "down" gradient</summary>
         private GdiLinearGradientBrush buttonDownGradientBrush;
         /// <summary>A double buffer for drawing operations</summary>
@@ -375,7 +375,7 @@ namespace Velrevik.MobileAssistant.Controls
         }
 
         /// <summary>
-        /// Gets or setss a value indicating if the the Control is in pressed state.
+        /// Gets or sets a value indicating if the Control is in pressed state.
         /// </summary>
         /// <value>Returns <c>true</c> if the control is pressed; otherwise <c>false</c></value>
         public bool Pressed
@@ -400,10 +400,10 @@ namespace Velrevik.MobileAssistant.Controls
             {
                 if (disposing)
                 {
-                    if (buttonUpGradintBrush != null)
+                    if (buttonUpGradientBrush != null)
                     {
-                        buttonUpGradintBrush.Dispose();
-                        buttonUpGradintBrush = null;
+                        buttonUpGradientBrush.Dispose();
+                        buttonUpGradientBrush = null;
                     }
                     if (buttonDownGradientBrush != null)
                     {
@@ -439,9 +439,8 @@ namespace Velrevik.MobileAssistant.Controls
                 DrawBackground(gdiGfx);
                 DrawText(gdiGfx);
 
-                //Draw the bitmap in a single operation to avoid flricker
-                Graphics controlGfx = e.Graphics;
-                controlGfx.DrawImage(bitmap, 0, 0);
+                //Draw the bitmap in a single operation to avoid flicker
+                e.Graphics.DrawImage(bitmap, 0, 0);
             }
 
             base.OnPaint(e);
@@ -562,19 +561,19 @@ namespace Velrevik.MobileAssistant.Controls
         /// Gets the brush used to draw the button with a "normal" gradient.
         /// </summary>
         /// <value>The brush used to draw the opened button.</value>
-        private GdiLinearGradientBrush ButtonUpGradintBrush
+        private GdiLinearGradientBrush ButtonUpGradientBrush
         {
             get
             {
-                if (buttonUpGradintBrush == null)
+                if (buttonUpGradientBrush == null)
                 {
-                    buttonUpGradintBrush = new GdiLinearGradientBrush(ClientRectangle, backColorTop, backColorBottom, LinearGradientMode.Vertical);
+                    buttonUpGradientBrush = new GdiLinearGradientBrush(ClientRectangle, backColorTop, backColorBottom, LinearGradientMode.Vertical);
                     if (drawingStyle == DrawingStyle.VerticalGradient3D)
                     {
-                        buttonUpGradintBrush.Blend = gradientBlend;
+                        buttonUpGradientBrush.Blend = gradientBlend;
                     }
                 }
-                return buttonUpGradintBrush;
+                return buttonUpGradientBrush;
             }
         }
 
@@ -629,7 +628,7 @@ namespace Velrevik.MobileAssistant.Controls
                         // Fill the background with a gradient brush
                         if (state == ControlState.Normal)
                         {
-                            gdiGfx.FillRoundedRectangle(borderPen, ButtonUpGradintBrush, ClientRectangle, edgeSize);
+                            gdiGfx.FillRoundedRectangle(borderPen, ButtonUpGradientBrush, ClientRectangle, edgeSize);
                         }
                         else
                         {
@@ -739,10 +738,10 @@ namespace Velrevik.MobileAssistant.Controls
         /// </summary>
         private void DisposeGradientBrushes()
         {
-            if (buttonUpGradintBrush != null)
+            if (buttonUpGradientBrush != null)
             {
-                buttonUpGradintBrush.Dispose();
-                buttonUpGradintBrush = null;
+                buttonUpGradientBrush.Dispose();
+                buttonUpGradientBrush = null;
             }
             if (buttonDownGradientBrush != null)
             {

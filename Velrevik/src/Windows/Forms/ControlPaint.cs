@@ -4,9 +4,9 @@ namespace Velrevik.Windows.Forms
 {
     internal static class ControlPaint
 	{
-        /// <summary>ContentAlignment values aligned right. This is defined in the WinForms namespace as well, therefore a redefintion is needed.</summary>
+        /// <summary>ContentAlignment values aligned right. This is defined in the WinForms namespace as well, therefore a redefinition is needed.</summary>
         private const ContentAlignment anyRight = ContentAlignment.TopRight | ContentAlignment.MiddleRight | ContentAlignment.BottomRight;
-        /// <summary>ContentAlignment values aligned center. This is defined in the WinForms namespace as well, therefore a redefintion is needed.</summary>
+        /// <summary>ContentAlignment values aligned center. This is defined in the WinForms namespace as well, therefore a redefinition is needed.</summary>
         private const ContentAlignment anyCenter = ContentAlignment.TopCenter | ContentAlignment.MiddleCenter | ContentAlignment.BottomCenter;
 
         internal static StringFormat StringFormatForAlignment(ContentAlignment align)
